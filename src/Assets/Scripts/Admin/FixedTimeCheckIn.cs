@@ -1,0 +1,23 @@
+using UnityEngine;
+using System;
+
+public class FixedTimeCheckIn
+{
+    public DateTime lastCheckIn;
+    public float secondsToCheckIn = 1;
+
+    public FixedTimeCheckIn()
+    {
+        lastCheckIn = System.DateTime.UtcNow;
+    }
+
+    public bool ShouldCheckIn()
+    {
+        return (System.DateTime.UtcNow - lastCheckIn).Seconds > secondsToCheckIn;
+    }
+
+    public void Reset()
+    {
+        lastCheckIn = System.DateTime.UtcNow;
+    }
+}
