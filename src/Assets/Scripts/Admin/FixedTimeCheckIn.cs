@@ -13,7 +13,7 @@ public class FixedTimeCheckIn
 
     public bool ShouldCheckIn()
     {
-        return (System.DateTime.UtcNow - lastCheckIn).Seconds > secondsToCheckIn;
+        return (System.DateTime.UtcNow - lastCheckIn).TotalSeconds > secondsToCheckIn;
     }
 
     public void Reset()

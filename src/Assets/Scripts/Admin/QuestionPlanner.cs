@@ -50,7 +50,7 @@ public class QuestionPlanner : MonoBehaviour
     public void AddQuestion(QuestionSettings qS)
     {
         Debug.Log("Adding Question");
-        var questionEditor = Instantiate(Resources.Load("Question Editor"), questionContainer).GetComponent<QuestionEditorController>();
+        var questionEditor = Instantiate(Resources.Load<GameObject>("Question Editor"), questionContainer).GetComponent<QuestionEditorController>();
 
         questionEditor.Init(qS);
         updateNextFrame = 3;
@@ -79,7 +79,10 @@ public class QuestionPlanner : MonoBehaviour
     }
     public SessionSettings GetSessionSettings()
     {
-        
+        if (sessionSettings == null)
+        {
+            sessionSettings = new SessionSettings();
+        }
         sessionSettings.questions = GetQuestions();
         sessionSettings.responsesPerRound = (int) responseSlider.value;
         sessionSettings.captureIP  = captureIPToggle.isOn;

@@ -31,6 +31,7 @@ public class DatabaseAccessor : NetworkBehaviour
     int questionID = 0;
     public Question currentQuestion;
     public SessionSettings qSet = new SessionSettings();
+    public string questionSetURL = "https://session-db.example/questionSet";
 
     [SerializeField]
     private bool isModerator;
@@ -214,7 +215,7 @@ public class DatabaseAccessor : NetworkBehaviour
     //Gets a question set from the server so users can aggregate.
     public void GetQuestionSet()
     {
-        string uri = string.Format("{0}/{1}.json", "https://session-db.example/questionSet", env);
+        string uri = string.Format("{0}/{1}.json", questionSetURL, env);
         Debug.Log("Requesting Question set from: " + uri);
         StartCoroutine(GetRequest(uri, SetQuestionSet));
     }

@@ -43,6 +43,10 @@ public class CounterController : MonoBehaviour
     public void RedrawFlips(int flipsUsed)
     {
         string s = ((maxFlips - flipsUsed) != 1) ? type : type.Substring(0, type.Length-1);
+        for (int i = 0; i < ticks.Count; i++)
+        {
+            ticks[i].color = (i < maxFlips - flipsUsed) ? onColor : offColor;
+        }
         if (flipsUsed <= maxFlips)
         {
             flipsRemainingText.text = string.Format("{0} {1} Remaining", maxFlips - flipsUsed, s);
@@ -57,7 +61,16 @@ public class CounterController : MonoBehaviour
     }
     public void Reset()
     {
-
+        foreach (Image tick in ticks)
+        {
+            Destroy(tick.gameObject);
+        }
+        ticks.Clear();
+        for (int i = 0; i < maxFlips; i++)
+        {
+            ticks.Add(Instantiate(tickPrefab, tickParent.transform));
+        }
+        RedrawFlips(0);
     }
 
     public void SetVisibility(bool visible)

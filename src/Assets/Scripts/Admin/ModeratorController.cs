@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ModeratorController : MonoBehaviour
+{
+    public DatabaseAccessor database;
+
+    public void UploadQuestionSet(SessionSettings settings)
+    {
+        database.UploadQuestionSet(settings);
+    }
+}

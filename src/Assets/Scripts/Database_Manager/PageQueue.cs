@@ -1,0 +1,9 @@
+public class PageQueue
+{
+    public SessionSettings sessionSettings;
+
+    public PageQueue(SessionSettings sessionSettings)
+    {
+        this.sessionSettings = sessionSettings;
+    }
+}

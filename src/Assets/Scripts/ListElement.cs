@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ListElement : MonoBehaviour
+{
+    public string text;
+}
