@@ -78,10 +78,11 @@ List<string> shown = new List<string> { "Apple", "Banana", "Cherry", "Date" };
 ranking.Init(shown);
 rankingScreen.SendMessage("Update");
 ranking.sliderParent.GetComponentsInChildren<Knob>()[1].OnDrag(new PointerEventData { position = new Vector2(0, 50) });
-Console.WriteLine("== Answers: " + string.Join(" ", ranking.GetAnswers().Select(a => a.ToString("0.###"))));
+List<float> answers = ranking.GetAnswers();
+Console.WriteLine("== Answers: " + string.Join(" ", answers.Select(a => a.ToString("0.###"))));
 
 QuestionResponse response = new QuestionResponse { initialList = shown, finalList = new List<string> { "Cherry", "Apple", "Banana", "Date" }, totalMovesAllotted = 3 };
-AggregationLogEntry entry = new AggregationLogEntry(1, new User(), shown, 0, response, null, ranking.GetAnswers().ToArray());
+AggregationLogEntry entry = new AggregationLogEntry(1, new User(), shown, 0, response, null, answers.ToArray());
 Console.WriteLine(string.Format("== Log entry: move distance {0}, items moved {1}", entry.moveDist, entry.moveCount));
 
 static T Make<T>(string name, Transform parent = null) where T : Component, new()

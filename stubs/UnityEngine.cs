@@ -14,8 +14,11 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             GameObject copy = source.Copy(source.name + "(Clone)", parent);
-            copy.Play("Awake");
-            copy.Play("OnEnable");
+            if (copy.active)
+            {
+                copy.Play("Awake");
+                copy.Play("OnEnable");
+            }
             return copy as T ?? copy.GetComponent<T>();
         }
 
@@ -34,9 +37,9 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal static List<GameObject> live = new List<GameObject>();
+        static List<GameObject> live = new List<GameObject>();
         internal List<Component> components = new List<Component>();
-        bool active = true;
+        internal bool active = true;
         public Transform transform;
 
         public GameObject(string name)
@@ -349,7 +352,7 @@ namespace UnityEngine
         public static void Put(string path, Object asset)
         {
             assets[path] = asset;
-            GameObject.live.Remove(asset as GameObject);
+            (asset as GameObject)?.Forget();
         }
 
         public static Object Load(string path)
