@@ -386,7 +386,8 @@ namespace UnityEngine
     {
         public static string ToJson(object obj)
         {
-            return JsonConvert.SerializeObject(obj);
+            // As in Unity, only an object's fields are written: a bare list or array gives an empty object.
+            return obj is System.Collections.IEnumerable ? "{}" : JsonConvert.SerializeObject(obj);
         }
     }
 

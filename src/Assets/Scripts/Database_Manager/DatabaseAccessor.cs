@@ -129,9 +129,9 @@ public class DatabaseAccessor : NetworkBehaviour
     {
         Debug.Log("Adding Game State Backup: " + sessionID);
         await reference.Child("Sessions").Child(sessionID).Child("Session").SetRawJsonValueAsync(JsonUtility.ToJson(qSet));
-        await reference.Child("Sessions").Child(sessionID).Child("QuestionResponses").SetRawJsonValueAsync(JsonUtility.ToJson(qResponses));
-        await reference.Child("Sessions").Child(sessionID).Child("ConfidenceResponses").SetRawJsonValueAsync(JsonUtility.ToJson(confResponses));
-        await reference.Child("Sessions").Child(sessionID).Child("AggregationLog").SetRawJsonValueAsync(JsonUtility.ToJson(aggregationLog));
+        await reference.Child("Sessions").Child(sessionID).Child("QuestionResponses").SetRawJsonValueAsync(JsonConvert.SerializeObject(qResponses));
+        await reference.Child("Sessions").Child(sessionID).Child("ConfidenceResponses").SetRawJsonValueAsync(JsonConvert.SerializeObject(confResponses));
+        await reference.Child("Sessions").Child(sessionID).Child("AggregationLog").SetRawJsonValueAsync(JsonConvert.SerializeObject(aggregationLog));
         Debug.Log("GameState Save Success!");
     }
     IEnumerator PutRequest(string uri, string json)
