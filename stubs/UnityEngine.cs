@@ -386,7 +386,7 @@ namespace UnityEngine
     {
         public static string ToJson(object obj)
         {
-            // As in Unity, only an object's fields are written: a bare list or array gives an empty object.
+            // As in Unity, a bare list or array gives an empty object.
             return obj is System.Collections.IEnumerable ? "{}" : JsonConvert.SerializeObject(obj);
         }
     }
