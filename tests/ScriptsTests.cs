@@ -285,7 +285,7 @@ public class ScriptsTests
     [Fact]
     public void RequestQueueHandsOutRequestsUpToThePage()
     {
-        AggregagtionRequestQueue queue = new AggregagtionRequestQueue();
+        AggregationRequestQueue queue = new AggregationRequestQueue();
         AggregationRequest first = new AggregationRequest(new User(), 1, null);
         queue.AddRequestToQueue(first);
         queue.AddRequestToQueue(new AggregationRequest(new User(), 2, null));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class AggregagtionRequestQueue
+public class AggregationRequestQueue
 {
     public bool hasNewUpdates = false;
 
