@@ -29,13 +29,11 @@ public class ScaledRankingController : MonoBehaviour
     private void CreateSliders()
     {
         List<ListElement> itemsInList = listController.GetListElements();
-        GameObject knob;
         for(int i = 0; i < itemsInList.Count; i++)
         {
             //Freeze knob if it is top/bottom or on alternating spaces (except 2nd to last item)
             bool freezeKnob = (i == itemsInList.Count - 1 || i == 0 || ((i % 2 == 0) && (i != itemsInList.Count - 2)));
-            knob = CreateSlider(freezeKnob,itemsInList[i].gameObject, ((float)i / (itemsInList.Count - 1)));
-            sliders.Add(knob);
+            sliders.Add(CreateSlider(freezeKnob,itemsInList[i].gameObject, ((float)i / (itemsInList.Count - 1))));
         }
         
     }
@@ -53,8 +51,7 @@ public class ScaledRankingController : MonoBehaviour
     }
     public Vector3 GetLocationFromRank(float rank)
     {
-        Vector3 location =  slideArea.TransformPoint(0, ((1 - rank) * (slideArea.rect.yMax - slideArea.rect.yMin)) + slideArea.rect.yMin, 0);
-        return location;
+        return slideArea.TransformPoint(0, ((1 - rank) * (slideArea.rect.yMax - slideArea.rect.yMin)) + slideArea.rect.yMin, 0);
     }
     public float GetScaledRank(GameObject g)
     {
