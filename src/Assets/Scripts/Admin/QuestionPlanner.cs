@@ -69,7 +69,7 @@ public class QuestionPlanner : MonoBehaviour
     }
     public void UpdateResponsesReadout(float f)
     {
-        numResponseReadout.text = string.Format("{0}", (int) f); ;
+        numResponseReadout.text = string.Format("{0}", (int) f);
     }
     public void RemoveQuestion()
     {
