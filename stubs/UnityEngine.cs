@@ -387,7 +387,7 @@ namespace UnityEngine
         public static string ToJson(object obj)
         {
             // As in Unity, a bare list or array gives an empty object.
-            return obj is System.Collections.IEnumerable ? "{}" : JsonConvert.SerializeObject(obj);
+            return obj is IEnumerable ? "{}" : JsonConvert.SerializeObject(obj);
         }
     }
 
